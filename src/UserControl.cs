@@ -477,6 +477,14 @@ public class UserControl : MonoBehaviour {
                         DestroyTut("DragStickMessage(Clone)");
                         DestroyTut("ReleaseFinger(Clone)");
 
+                        // Spin comes from where the stick's forward ray meets the ball, measured
+                        // from the ball's centre. Crossing that offset with the stick's forward
+                        // makes a hit off centre give side spin or back spin.
+                        Physics.Raycast(stick.transform.position, stick.transform.forward, out hit, Mathf.Infinity);
+                        Vector3 forceAtPosition = hit.point - (whiteBall.transform.position);
+                        Vector3 backSpinForce = Vector3.Cross(forceAtPosition, 100 * stick.transform.TransformDirection(Vector3.forward));
+                        whiteBall.rigidbody.angularVelocity = backSpinForce;
+
                         // When the cue ball starts within 1 unit of a predicted cushion contact, a
                         // smaller 600 multiplier is used in place of 1500.
                         if (beforeHitwballdistance < 1 && boundryHitflag) {
@@ -540,14 +548,6 @@ public class UserControl : MonoBehaviour {
 
                         mainLine.localScale = mainLine.localScale = mainLine.localScale = new Vector3(mainLine.localScale.x, mainLine.localScale.y, 1);
                         mainLine.transform.eulerAngles = new Vector3(0, 0, 0);
-
-                        // Spin comes from where the stick's forward ray meets the ball, measured
-                        // from the ball's centre. Crossing that offset with the stick's forward
-                        // makes a hit off centre give side spin or back spin.
-                        Physics.Raycast(stick.transform.position, stick.transform.forward, out hit, Mathf.Infinity);
-                        Vector3 forceAtPosition = hit.point - (whiteBall.transform.position);
-                        Vector3 backSpinForce = Vector3.Cross(forceAtPosition, 100 * stick.transform.TransformDirection(Vector3.forward));
-                        whiteBall.rigidbody.angularVelocity = backSpinForce;
 
                         // The wire format is the aim direction (x,y,z), then the spin (x,y,z),
                         // then the applied force magnitude: seven floats, in this order.
