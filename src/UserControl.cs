@@ -408,7 +408,7 @@ public class UserControl : MonoBehaviour {
                             else {
                                 Vector3 hiddenWpos = topCamera.camera.WorldToScreenPoint(hiddenPoint.transform.position);
 
-                                Vector3 directionOfMove = Input.mousePosition - hiddenWpos;
+                                Vector2 directionOfMove = Input.mousePosition - hiddenWpos;
 
                                 // In top view the aim points opposite the pointer, taken relative
                                 // to the cue ball's hidden point. A dead zone of 30 pixels stops
