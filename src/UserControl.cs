@@ -674,6 +674,7 @@ public class UserControl : MonoBehaviour {
                             // For a cushion, the cue ball's centre at contact lies 0.5 (one ball
                             // radius) out from the hit point along the surface normal.
                             beforeHitwballpos = sphereCastingHit.point + 0.5f * (sphereCastingHit.normal);
+                            beforeHitwballdistance = Vector3.Distance(whiteBall.transform.position, beforeHitwballpos);
                             // Cushion bounce is drawn and later applied as a mirror reflection of
                             // the aim about the normal, with no loss of angle.
                             afterHitwballdirection = Vector3.Reflect(hiddenPoint.transform.forward, sphereCastingHit.normal).normalized;
