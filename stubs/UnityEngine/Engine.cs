@@ -96,7 +96,6 @@ namespace UnityEngine
 
 	public enum TouchPhase
 	{
-		Began,
 		Moved
 	}
 
