@@ -286,9 +286,8 @@ public class UserControl : MonoBehaviour {
                         }
                     }
                     else {
-                        // The spin picture is tested with a radius scaled by width/1024, which is
-                        // not the same scale the picture is drawn at.
-                        if (Vector2.Distance(new Vector2(Input.mousePosition.x, height - Input.mousePosition.y), centerPoint) < whiteTwidth / 2 * width / 1024) {
+                        // The spin picture is tested with the radius it is drawn at.
+                        if (Vector2.Distance(new Vector2(Input.mousePosition.x, height - Input.mousePosition.y), centerPoint) < whiteTwidth / 2) {
                             stickSpinflag = true;
                         }
                         else {
