@@ -631,14 +631,14 @@ public class UserControl : MonoBehaviour {
                             targetHitangle = Vector3.Angle(hiddenPoint.transform.forward, afterHitwballdirection);
 
                             // An angle above 90 means the perpendicular points back toward the
-                            // shooter, so it is flipped. At exactly 90 the cue ball is sent
-                            // straight back along the aim line.
+                            // shooter, so it is flipped. At exactly 90, a full hit, it is kept:
+                            // the split below then gives the struck ball the whole speed.
                             if (targetHitangle < 90)
                                 afterHitwballdirection = Vector3.Cross(sphereCastingHit.transform.position - beforeHitwballpos, Vector3.up);
                             else if (targetHitangle > 90)
                                 afterHitwballdirection = -Vector3.Cross(sphereCastingHit.transform.position - beforeHitwballpos, Vector3.up);
                             else
-                                afterHitwballdirection = -hiddenPoint.transform.forward;
+                                afterHitwballdirection = Vector3.Cross(sphereCastingHit.transform.position - beforeHitwballpos, Vector3.up);
 
                             // This angle is stored in radians for FixedUpdate, which splits the
                             // speed into a sin part for the struck ball and a cos part for the cue

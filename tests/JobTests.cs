@@ -234,6 +234,14 @@ public class JobTests
 		Assert.Equal(0, Vector3.Dot(cue, ball), 0.01f);
 		Assert.True(table.gamecontrol.playertrueCollision && table.gamecontrol.anyBallTouched);
 		Assert.False(table.senderreceiver.trueballCollision);
+
+		// A full hit along the line of centres: the struck ball takes the whole speed.
+		Table full = new Table();
+		full.balls[0].transform.position = new Vector3(0, 0, -5);
+		Play(full, Shot);
+		Play(full, "wait 35");
+		Assert.True(full.balls[0].rigidbody.velocity.z > 1);
+		Assert.Equal(0, full.whiteball.rigidbody.velocity.magnitude, 0.01f);
 	}
 
 	[Fact]
