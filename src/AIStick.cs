@@ -51,29 +51,29 @@ public class AIStick : MonoBehaviour
 	{
 		// forceapply stays true after a strike, so the whole sequence stays idle until another
 		// script clears it.
-		if ((!(bool)forceapply))
+		if (!forceapply)
 		{
 			if (stickMove)
 			{
-				if ((!(bool)shake))
+				if (!shake)
 				{
-					transform.position = Vector3.MoveTowards(transform.position, (Vector3)targetPosition, 0.1f);
+					transform.position = Vector3.MoveTowards(transform.position, targetPosition, 0.1f);
 					// Position checks use Mathf.Approximately per axis, so MoveTowards must land
 					// exactly on the target for the next phase to begin.
-					if (Mathf.Approximately((float)this.transform.position.x, (float)targetPosition.x)) if (Mathf.Approximately((float)this.transform.position.y, (float)targetPosition.y)) if (Mathf.Approximately((float)this.transform.position.z, (float)targetPosition.z))
+					if (Mathf.Approximately(this.transform.position.x, targetPosition.x)) if (Mathf.Approximately(this.transform.position.y, targetPosition.y)) if (Mathf.Approximately(this.transform.position.z, targetPosition.z))
 							{
 								shake = true;
 								// The first wobble stroke goes 2 units along the stick's forward
 								// axis.
-								targetPosition2 = transform.position + (Vector3)transform.forward * (float)2;
+								targetPosition2 = transform.position + transform.forward * 2;
 							}
 				}
-				if (((bool)shake && movingTime <= 4))
+				if (shake && movingTime <= 4)
 				{
 					movdist++;
-					if (Mathf.Approximately((float)this.transform.position.x, (float)targetPosition2.x)) if (Mathf.Approximately((float)this.transform.position.y, (float)targetPosition2.y)) if (Mathf.Approximately((float)this.transform.position.z, (float)targetPosition2.z) && !(bool)forward)
+					if (Mathf.Approximately(this.transform.position.x, targetPosition2.x)) if (Mathf.Approximately(this.transform.position.y, targetPosition2.y)) if (Mathf.Approximately(this.transform.position.z, targetPosition2.z) && !forward)
 								{
-									targetPosition3 = transform.position + (Vector3)(-(Vector3)transform.forward) * (float)2;
+									targetPosition3 = transform.position - transform.forward * 2;
 									forward = true;
 									movingTime++;
 								}
@@ -81,19 +81,19 @@ public class AIStick : MonoBehaviour
 					// once aiming ends.
 					if (movdist > 50)
 					{
-						if ((!(bool)forward))
+						if (!forward)
 						{
-							transform.position = Vector3.MoveTowards(transform.position, (Vector3)targetPosition2, 0.2f);
+							transform.position = Vector3.MoveTowards(transform.position, targetPosition2, 0.2f);
 						}
 						else
 						{
-							transform.position = Vector3.MoveTowards(transform.position, (Vector3)targetPosition3, 0.2f);
+							transform.position = Vector3.MoveTowards(transform.position, targetPosition3, 0.2f);
 						}
 						// Each completed stroke in either direction adds one to movingTime, so the
 						// strike follows two full back-and-forth cycles.
-						if (Mathf.Approximately((float)this.transform.position.x, (float)targetPosition3.x)) if (Mathf.Approximately((float)this.transform.position.y, (float)targetPosition3.y)) if (Mathf.Approximately((float)this.transform.position.z, (float)targetPosition3.z) && (bool)forward)
+						if (Mathf.Approximately(this.transform.position.x, targetPosition3.x)) if (Mathf.Approximately(this.transform.position.y, targetPosition3.y)) if (Mathf.Approximately(this.transform.position.z, targetPosition3.z) && forward)
 									{
-										targetPosition2 = transform.position + (Vector3)transform.forward * (float)2;
+										targetPosition2 = transform.position + transform.forward * 2;
 										forward = false;
 										movingTime++;
 									}
@@ -109,8 +109,8 @@ public class AIStick : MonoBehaviour
 			if (movingTime == 4)
 			{
 				// Moves up to 1 unit per frame, much faster than the 0.2 wobble step.
-				transform.position = Vector3.MoveTowards(transform.position, (Vector3)finaltargetPosition, (float)1);
-				if (Mathf.Approximately((float)this.transform.position.x, (float)finaltargetPosition.x)) if (Mathf.Approximately((float)this.transform.position.y, (float)finaltargetPosition.y)) if (Mathf.Approximately((float)this.transform.position.z, (float)finaltargetPosition.z))
+				transform.position = Vector3.MoveTowards(transform.position, finaltargetPosition, 1);
+				if (Mathf.Approximately(this.transform.position.x, finaltargetPosition.x)) if (Mathf.Approximately(this.transform.position.y, finaltargetPosition.y)) if (Mathf.Approximately(this.transform.position.z, finaltargetPosition.z))
 						{
 							// Together these checks leave force at no more than 50: a force of 600
 							// becomes 1900, then 50.
@@ -123,9 +123,9 @@ public class AIStick : MonoBehaviour
 								AiScript.force = 50;
 								AiScript.speedToGo = 50;
 							}
-							wball.rigidbody.velocity = (Vector3)((Vector3)AiScript.stickdir * (float)AiScript.force);
+							wball.rigidbody.velocity = AiScript.stickdir * AiScript.force;
 							gamecontrol.RemoveUnpausePanel();
-							AudioSource.PlayClipAtPoint((AudioClip)stickHit, (Vector3)topCamera.position, (float)PlayerPrefs.GetFloat("gameSound"));
+							AudioSource.PlayClipAtPoint(stickHit, topCamera.position, PlayerPrefs.GetFloat("gameSound"));
 							gamecontrol.counting = true;
 							gamecontrol.time1 = (int)Time.time;
 							Vector3 angles = transform.eulerAngles;
