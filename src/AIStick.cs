@@ -138,10 +138,10 @@ public class AIStick : MonoBehaviour
 							movingTime = 0;
 							movdist = 0;
 							shake = false;
-							targetPosition = new Vector3(0f, 0f, 0f);
-							targetPosition2 = new Vector3(0f, 0f, 0f);
-							targetPosition3 = new Vector3(0f, 0f, 0f);
-							finaltargetPosition = new Vector3(0f, 0f, 0f);
+							targetPosition = Vector3.zero;
+							targetPosition2 = Vector3.zero;
+							targetPosition3 = Vector3.zero;
+							finaltargetPosition = Vector3.zero;
 							forceapply = true;
 							stickMove = false;
 							AiScript.AllBallStop = true;

@@ -546,7 +546,7 @@ public class UserControl : MonoBehaviour {
                         mainLine.position = new Vector3(100, 100, 100);
 
                         mainLine.localScale = mainLine.localScale = mainLine.localScale = new Vector3(mainLine.localScale.x, mainLine.localScale.y, 1);
-                        mainLine.transform.eulerAngles = new Vector3(0, 0, 0);
+                        mainLine.transform.eulerAngles = Vector3.zero;
 
                         // The wire format is the aim direction (x,y,z), then the spin (x,y,z),
                         // then the applied force magnitude: seven floats, in this order.
@@ -609,9 +609,9 @@ public class UserControl : MonoBehaviour {
                             hiddenForward = hiddenPoint.transform.forward;
 
                             targetWballdistance = sphereCastingHit.transform.position - whiteBall.transform.position;
-                            // Vector3.Angle returns degrees; 0.017453292 converts them to radians
+                            // Vector3.Angle returns degrees; Mathf.Deg2Rad converts them to radians
                             // for the Cos and Sin below.
-                            hitAngle = 0.017453292f * Vector3.Angle(targetWballdistance, hiddenForward);
+                            hitAngle = Mathf.Deg2Rad * Vector3.Angle(targetWballdistance, hiddenForward);
 
                             // Where the cue ball will sit at contact: step the along-aim distance
                             // to the target, d*cos(a), back by sqrt(1 - (d*sin(a))^2), the
@@ -644,7 +644,7 @@ public class UserControl : MonoBehaviour {
                             // speed into a sin part for the struck ball and a cos part for the cue
                             // ball.
                             targetHitangle = Vector3.Angle(hiddenPoint.transform.forward, afterHitwballdirection);
-                            targetHitangle = 0.017453292f * targetHitangle;         
+                            targetHitangle = Mathf.Deg2Rad * targetHitangle;         
 
                             testBall.transform.position = beforeHitwballpos;
 
@@ -804,10 +804,10 @@ public class UserControl : MonoBehaviour {
                     // atan(0.25/distance) for a cushion or hole, and atan(0.6/distance) for a
                     // ball. Example: a cushion 1 away gives about 14 degrees.
                     if (hit.collider.tag == "board" || hit.collider.tag == "Hole")
-                        changeAngle = 57.29578f * Mathf.Atan(0.25f / (hit.point - whiteBall.transform.position).magnitude);
+                        changeAngle = Mathf.Rad2Deg * Mathf.Atan(0.25f / (hit.point - whiteBall.transform.position).magnitude);
                 
                     else if (hit.collider.tag == "ball" || hit.collider.tag == "AIBall" || hit.collider.tag == "8Ball")
-                        changeAngle = 57.29578f * Mathf.Atan(0.6f / (hit.transform.position - whiteBall.transform.position).magnitude);
+                        changeAngle = Mathf.Rad2Deg * Mathf.Atan(0.6f / (hit.transform.position - whiteBall.transform.position).magnitude);
                 
                     // A lerp factor of 2 is clamped to 1, so the tilt is set in one step.
                     float posAngle = Mathf.LerpAngle(stickParent.transform.eulerAngles.x, changeAngle, 2);

@@ -170,7 +170,7 @@ namespace UnityEngine
 	{
 		public const float Deg2Rad = (float)(Math.PI / 180);
 
-		internal const float Rad2Deg = (float)(180 / Math.PI);
+		public const float Rad2Deg = (float)(180 / Math.PI);
 
 		public const float Infinity = float.PositiveInfinity;
 
