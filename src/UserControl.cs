@@ -175,13 +175,13 @@ public class UserControl : MonoBehaviour {
                         stick.transform.RotateAround(stick.transform.position, stick.transform.right, (3) * Time.deltaTime);
                     }
                     if (userCamera.transform.eulerAngles.x - stick.transform.eulerAngles.x < 10) {
-                        userCamera.transform.eulerAngles = userCamera.transform.eulerAngles = userCamera.transform.eulerAngles = new Vector3(userCamera.transform.eulerAngles.x + 3 * Time.deltaTime, userCamera.transform.eulerAngles.y, userCamera.transform.eulerAngles.z);
+                        userCamera.transform.eulerAngles = new Vector3(userCamera.transform.eulerAngles.x + 3 * Time.deltaTime, userCamera.transform.eulerAngles.y, userCamera.transform.eulerAngles.z);
                     }
                     userCamera.transform.position = Quaternion.Euler(userCamera.transform.eulerAngles.x, userCamera.transform.eulerAngles.y, 0) * new Vector3(0, 0, -20) + whiteBall.transform.position;
                 }
 
                 if (!Physics.Raycast(boundryPoint, -stickParent.transform.forward, out hit, 18, ignoreLayer))
-                    stick.transform.localEulerAngles = stick.transform.localEulerAngles = stick.transform.localEulerAngles = new Vector3(0, stick.transform.localEulerAngles.y, stick.transform.localEulerAngles.z);
+                    stick.transform.localEulerAngles = new Vector3(0, stick.transform.localEulerAngles.y, stick.transform.localEulerAngles.z);
 
                 GUI.DrawTexture(new Rect(redPoint.x, redPoint.y, redTwidth, redTwidth), redTexture);
             }
@@ -243,9 +243,9 @@ public class UserControl : MonoBehaviour {
                     userCamera.camera.enabled = false;
                     topCamera.camera.enabled = true;
 
-                    midPlane.transform.localScale = midPlane.transform.localScale = midPlane.transform.localScale = new Vector3(0.007f, midPlane.transform.localScale.y, midPlane.transform.localScale.z);
-                    leftPlane.transform.localScale = leftPlane.transform.localScale = leftPlane.transform.localScale = new Vector3(0.010f, leftPlane.transform.localScale.y, leftPlane.transform.localScale.z);
-                    rightPlane.transform.localScale = rightPlane.transform.localScale = rightPlane.transform.localScale = new Vector3(0.010f, rightPlane.transform.localScale.y, rightPlane.transform.localScale.z);
+                    midPlane.transform.localScale = new Vector3(0.007f, midPlane.transform.localScale.y, midPlane.transform.localScale.z);
+                    leftPlane.transform.localScale = new Vector3(0.010f, leftPlane.transform.localScale.y, leftPlane.transform.localScale.z);
+                    rightPlane.transform.localScale = new Vector3(0.010f, rightPlane.transform.localScale.y, rightPlane.transform.localScale.z);
                     return;
                 }
             }
@@ -253,9 +253,9 @@ public class UserControl : MonoBehaviour {
                 activateTopCamera = false;
                 userCamera.camera.enabled = true;
                 topCamera.camera.enabled = false;
-                midPlane.transform.localScale = midPlane.transform.localScale = midPlane.transform.localScale = new Vector3(0.002f, midPlane.transform.localScale.y, midPlane.transform.localScale.z);
-                leftPlane.transform.localScale = leftPlane.transform.localScale = leftPlane.transform.localScale = new Vector3(0.014f, leftPlane.transform.localScale.y, leftPlane.transform.localScale.z);
-                rightPlane.transform.localScale = rightPlane.transform.localScale = rightPlane.transform.localScale = new Vector3(0.014f, rightPlane.transform.localScale.y, rightPlane.transform.localScale.z);
+                midPlane.transform.localScale = new Vector3(0.002f, midPlane.transform.localScale.y, midPlane.transform.localScale.z);
+                leftPlane.transform.localScale = new Vector3(0.014f, leftPlane.transform.localScale.y, leftPlane.transform.localScale.z);
+                rightPlane.transform.localScale = new Vector3(0.014f, rightPlane.transform.localScale.y, rightPlane.transform.localScale.z);
                 return;
             }
         }
@@ -330,15 +330,15 @@ public class UserControl : MonoBehaviour {
                                     // Dragging up pushes it forward five times faster. Both are
                                     // clamped to 0..0.15, which is also the most power a shot can
                                     // have.
-                                    stickShiftdistance = stickShiftdistance += Mathf.Abs(0.01f * Input.GetAxis("Mouse Y"));
+                                    stickShiftdistance += Mathf.Abs(0.01f * Input.GetAxis("Mouse Y"));
                                     stickShiftdistance = Mathf.Clamp(stickShiftdistance, 0, 0.15f);
-                                    stick.transform.localPosition = stick.transform.localPosition = stick.transform.localPosition = new Vector3(stick.transform.localPosition.x, stick.transform.localPosition.y, -stickShiftdistance);
+                                    stick.transform.localPosition = new Vector3(stick.transform.localPosition.x, stick.transform.localPosition.y, -stickShiftdistance);
                                     hitPower = stickShiftdistance;
                                 }   
                                 else if (horizontalsensitivity > 0) {
-                                    stickShiftdistance = stickShiftdistance -= 0.05f * Input.GetAxis("Mouse Y");
+                                    stickShiftdistance -= 0.05f * Input.GetAxis("Mouse Y");
                                     stickShiftdistance = Mathf.Clamp(stickShiftdistance, 0, 0.15f);
-                                    stick.transform.localPosition = stick.transform.localPosition = stick.transform.localPosition = new Vector3(stick.transform.localPosition.x, stick.transform.localPosition.y, -stickShiftdistance);
+                                    stick.transform.localPosition = new Vector3(stick.transform.localPosition.x, stick.transform.localPosition.y, -stickShiftdistance);
                                 }
                                 else if (horizontalsensitivity == 0) {
                                     // With no vertical drag the stored power eases down, but never
@@ -360,7 +360,7 @@ public class UserControl : MonoBehaviour {
                                         stickShiftdistance = 0.03f * hitDistance;
 
                                         stickShiftdistance = Mathf.Clamp(stickShiftdistance, 0, 0.15f);
-                                        stick.transform.localPosition = stick.transform.localPosition = stick.transform.localPosition = new Vector3(stick.transform.localPosition.x, stick.transform.localPosition.y, -stickShiftdistance);
+                                        stick.transform.localPosition = new Vector3(stick.transform.localPosition.x, stick.transform.localPosition.y, -stickShiftdistance);
                                         hitPower = stickShiftdistance;
                                     }
                                     else if (Vector3.Angle(hitDirection, stick.transform.forward) > 120) {
@@ -368,7 +368,7 @@ public class UserControl : MonoBehaviour {
                                         stickShiftdistance = -0.03f * hitDistance;
                                         
                                         stickShiftdistance = Mathf.Clamp(stickShiftdistance, 0, 0.15f);
-                                        stick.transform.localPosition = stick.transform.localPosition = stick.transform.localPosition = new Vector3(stick.transform.localPosition.x, stick.transform.localPosition.y, -stickShiftdistance);
+                                        stick.transform.localPosition = new Vector3(stick.transform.localPosition.x, stick.transform.localPosition.y, -stickShiftdistance);
                                         hitPower = stickShiftdistance;
                                     }
                                 }
@@ -377,8 +377,8 @@ public class UserControl : MonoBehaviour {
                                     // and the stick is reset.
                                     stickMoveflag = false;
 
-                                    stick.transform.localEulerAngles = stick.transform.localEulerAngles = stick.transform.localEulerAngles = new Vector3(0, stick.transform.localEulerAngles.y, stick.transform.localEulerAngles.z);
-                                    stick.transform.localPosition = stick.transform.localPosition = stick.transform.localPosition = new Vector3(stick.transform.localPosition.x, stick.transform.localPosition.y, 0);
+                                    stick.transform.localEulerAngles = new Vector3(0, stick.transform.localEulerAngles.y, stick.transform.localEulerAngles.z);
+                                    stick.transform.localPosition = new Vector3(stick.transform.localPosition.x, stick.transform.localPosition.y, 0);
 
                                     stickShiftdistance = 0;
                                     hitPower = 0;                                       
@@ -545,7 +545,7 @@ public class UserControl : MonoBehaviour {
                         line2.position = new Vector3(100, 100, 100);
                         mainLine.position = new Vector3(100, 100, 100);
 
-                        mainLine.localScale = mainLine.localScale = mainLine.localScale = new Vector3(mainLine.localScale.x, mainLine.localScale.y, 1);
+                        mainLine.localScale = new Vector3(mainLine.localScale.x, mainLine.localScale.y, 1);
                         mainLine.transform.eulerAngles = Vector3.zero;
 
                         // The wire format is the aim direction (x,y,z), then the spin (x,y,z),
@@ -568,8 +568,8 @@ public class UserControl : MonoBehaviour {
                         }
                     }
                     else {
-                        stick.transform.localEulerAngles = stick.transform.localEulerAngles = stick.transform.localEulerAngles = new Vector3(0, stick.transform.localEulerAngles.y, stick.transform.localEulerAngles.z);
-                        stick.transform.localPosition = stick.transform.localPosition = stick.transform.localPosition = new Vector3(stick.transform.localPosition.x, stick.transform.localPosition.y, 0);
+                        stick.transform.localEulerAngles = new Vector3(0, stick.transform.localEulerAngles.y, stick.transform.localEulerAngles.z);
+                        stick.transform.localPosition = new Vector3(stick.transform.localPosition.x, stick.transform.localPosition.y, 0);
 
                         stickShiftdistance = 0;
                         hitPower = 0;
@@ -662,7 +662,7 @@ public class UserControl : MonoBehaviour {
                             // The line's local z scale is set to twice the cue-to-contact
                             // distance; the factor 2 is assumed to match the mesh's own length.
                             float mainlineLenght = (testBall.transform.position - whiteBall.transform.position).magnitude * 2;
-                            mainLine.localScale = mainLine.localScale = mainLine.localScale = new Vector3(mainLine.localScale.x, mainLine.localScale.y, mainlineLenght);
+                            mainLine.localScale = new Vector3(mainLine.localScale.x, mainLine.localScale.y, mainlineLenght);
                             mainLine.LookAt(testBall.transform.position);
                         }
                         else {
@@ -691,7 +691,7 @@ public class UserControl : MonoBehaviour {
 
                             mainLine.position = whiteBall.transform.position;
                             float mainlineLenght = (testBall.transform.position - whiteBall.transform.position).magnitude * 2;
-                            mainLine.localScale = mainLine.localScale = mainLine.localScale = new Vector3(mainLine.localScale.x, mainLine.localScale.y, mainlineLenght);
+                            mainLine.localScale = new Vector3(mainLine.localScale.x, mainLine.localScale.y, mainlineLenght);
                             mainLine.LookAt(testBall.transform.position);
                         }
                     }
@@ -791,7 +791,7 @@ public class UserControl : MonoBehaviour {
         if (controlflag) {
             RaycastHit hit = new RaycastHit();
 
-            hiddenPoint.transform.eulerAngles = hiddenPoint.transform.eulerAngles = hiddenPoint.transform.eulerAngles = new Vector3(hiddenPoint.transform.eulerAngles.x, stickParent.transform.eulerAngles.y, hiddenPoint.transform.eulerAngles.z);
+            hiddenPoint.transform.eulerAngles = new Vector3(hiddenPoint.transform.eulerAngles.x, stickParent.transform.eulerAngles.y, hiddenPoint.transform.eulerAngles.z);
             // The hidden point sits 0.6 behind the cue ball, facing the stick's yaw. Its forward
             // is the aim direction used for the force, the preview and the network message.
             hiddenPoint.transform.position = whiteBall.transform.position - 0.6f * hiddenPoint.transform.forward;
@@ -811,10 +811,10 @@ public class UserControl : MonoBehaviour {
                 
                     // A lerp factor of 2 is clamped to 1, so the tilt is set in one step.
                     float posAngle = Mathf.LerpAngle(stickParent.transform.eulerAngles.x, changeAngle, 2);
-                    stickParent.transform.eulerAngles = stickParent.transform.eulerAngles = stickParent.transform.eulerAngles = new Vector3(posAngle, stickParent.transform.eulerAngles.y, stickParent.transform.eulerAngles.z);
+                    stickParent.transform.eulerAngles = new Vector3(posAngle, stickParent.transform.eulerAngles.y, stickParent.transform.eulerAngles.z);
                 }
                 else
-                    stickParent.transform.eulerAngles = stickParent.transform.eulerAngles = stickParent.transform.eulerAngles = new Vector3(0, stickParent.transform.eulerAngles.y, stickParent.transform.eulerAngles.z);		            
+                    stickParent.transform.eulerAngles = new Vector3(0, stickParent.transform.eulerAngles.y, stickParent.transform.eulerAngles.z);		            
             }
 
             GameObject.Find("/Stick_pivotcenter/User_stick/stick").renderer.enabled = true;
@@ -836,8 +836,8 @@ public class UserControl : MonoBehaviour {
         rotation = Quaternion.Euler(y, x, 0);
         userCamera.transform.rotation = rotation;
         userCamera.transform.position = rotation * new Vector3(0.0f, 0.0f, -20) + whiteBall.transform.position;
-        stick.transform.localEulerAngles = stick.transform.localEulerAngles = stick.transform.localEulerAngles = new Vector3(0, stick.transform.localEulerAngles.y, stick.transform.localEulerAngles.z);
-        stick.transform.localEulerAngles = stick.transform.localEulerAngles = stick.transform.localEulerAngles = new Vector3(stick.transform.localEulerAngles.x, 0, stick.transform.localEulerAngles.z);
+        stick.transform.localEulerAngles = new Vector3(0, stick.transform.localEulerAngles.y, stick.transform.localEulerAngles.z);
+        stick.transform.localEulerAngles = new Vector3(stick.transform.localEulerAngles.x, 0, stick.transform.localEulerAngles.z);
         stickParent.transform.rotation = Quaternion.Euler(stickParent.transform.eulerAngles.x, x, 0);
         stickParent.transform.position = whiteBall.transform.position - 0.6f * stickParent.transform.forward;
     }
