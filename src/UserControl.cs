@@ -604,14 +604,10 @@ public class UserControl : MonoBehaviour {
                             ballHitflag = true;
                             boundryHitflag = false;
 
-                            Vector3 targetWballdistance = new Vector3(0, 0, 0);
-                            Vector3 hiddenForward = new Vector3(0, 0, 0);
-                            hiddenForward = hiddenPoint.transform.forward;
-
-                            targetWballdistance = sphereCastingHit.transform.position - whiteBall.transform.position;
+                            Vector3 targetWballdistance = sphereCastingHit.transform.position - whiteBall.transform.position;
                             // Vector3.Angle returns degrees; Mathf.Deg2Rad converts them to radians
                             // for the Cos and Sin below.
-                            hitAngle = Mathf.Deg2Rad * Vector3.Angle(targetWballdistance, hiddenForward);
+                            hitAngle = Mathf.Deg2Rad * Vector3.Angle(targetWballdistance, hiddenPoint.transform.forward);
 
                             // Where the cue ball will sit at contact: step the along-aim distance
                             // to the target, d*cos(a), back by sqrt(1 - (d*sin(a))^2), the
