@@ -36,7 +36,7 @@ public class AIStick : MonoBehaviour
 
 	public AudioClip stickHit;
 
-	private Transform topCamera;
+	private Transform userCamera;
 
 	public AIStick()
 	{
@@ -44,7 +44,7 @@ public class AIStick : MonoBehaviour
 
 	public virtual void Start()
 	{
-		topCamera = GameObject.Find("userCamera").transform;
+		userCamera = GameObject.Find("userCamera").transform;
 	}
 
 	public virtual void Update()
@@ -125,7 +125,7 @@ public class AIStick : MonoBehaviour
 							}
 							wball.rigidbody.velocity = AiScript.stickdir * AiScript.force;
 							gamecontrol.RemoveUnpausePanel();
-							AudioSource.PlayClipAtPoint(stickHit, topCamera.position, PlayerPrefs.GetFloat("gameSound"));
+							AudioSource.PlayClipAtPoint(stickHit, userCamera.position, PlayerPrefs.GetFloat("gameSound"));
 							gamecontrol.counting = true;
 							gamecontrol.time1 = (int)Time.time;
 							Vector3 angles = transform.eulerAngles;
