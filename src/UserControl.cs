@@ -707,19 +707,19 @@ public class UserControl : MonoBehaviour {
     {//FixedUpdate handle the velocity values of the collided objects and the forces to be applied after hit done
         if (!controlflag) {            
             Vector3 backSpinForce = Vector3.zero;
-            float cueBallCollisionTime = 0;
+            float cueBallContactDistance = 0;
             if (boundryHitflag) {
                 // A signed distance left to the predicted contact point. It turns negative once
                 // the ball has gone past that point, which the angle test to the aim direction
                 // detects.
-                cueBallCollisionTime = Vector3.Distance(whiteBall.transform.position, beforeHitwballpos);
+                cueBallContactDistance = Vector3.Distance(whiteBall.transform.position, beforeHitwballpos);
                 if (Vector3.Angle(hiddenPoint.transform.forward, beforeHitwballpos - whiteBall.transform.position) > 90)
-                    cueBallCollisionTime = -cueBallCollisionTime;
+                    cueBallContactDistance = -cueBallContactDistance;
 
                 // A cushion contact counts as reached within 0.05. At that point the physics
                 // result is replaced by the predicted reflection at the same speed, and the spin
                 // is cleared.
-                if (cueBallCollisionTime < 0.05f) {
+                if (cueBallContactDistance < 0.05f) {
                     boundryHitflag = false;
 
                     wballVelocity = whiteBall.rigidbody.velocity;
@@ -736,15 +736,15 @@ public class UserControl : MonoBehaviour {
 
 
 
-                cueBallCollisionTime = Vector3.Distance(whiteBall.transform.position, beforeHitwballpos);
+                cueBallContactDistance = Vector3.Distance(whiteBall.transform.position, beforeHitwballpos);
                 
                 if (Vector3.Angle(hiddenPoint.transform.forward, beforeHitwballpos - whiteBall.transform.position) > 90)
-                    cueBallCollisionTime = -cueBallCollisionTime;
+                    cueBallContactDistance = -cueBallContactDistance;
 
                 // A ball contact waits until the contact point has been reached or passed. Then
                 // the speed is split: the target takes |v|*sin and the cue ball |v|*cos along the
                 // predicted directions, so the squared speeds add back to |v|^2.
-                if (cueBallCollisionTime <= 0) {
+                if (cueBallContactDistance <= 0) {
                     ballHitflag = false;
                     
                     wballVelocity = whiteBall.rigidbody.velocity;
