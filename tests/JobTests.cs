@@ -278,9 +278,9 @@ public class JobTests
 	public void StickTiltsToClearWhatIsBehindTheCueBall()
 	{
 		Play(new Table(), "wait 2");
-		Assert.Equal(Mathf.Atan(0.25f) * 57.29578f, Find("Stick_pivotcenter").eulerAngles.x, 0.01f);
+		Assert.Equal(Mathf.Atan(0.25f) * Mathf.Rad2Deg, Find("Stick_pivotcenter").eulerAngles.x, 0.01f);
 		Table ball = Play(new Table(), Aim(180));
-		Assert.Equal(Mathf.Atan(0.6f / (ball.balls[0].transform.position - ball.whiteball.transform.position).magnitude) * 57.29578f, Find("Stick_pivotcenter").eulerAngles.x, 0.01f);
+		Assert.Equal(Mathf.Atan(0.6f / (ball.balls[0].transform.position - ball.whiteball.transform.position).magnitude) * Mathf.Rad2Deg, Find("Stick_pivotcenter").eulerAngles.x, 0.01f);
 		Play(new Table(), Aim(175));
 		Assert.Equal(0, Find("Stick_pivotcenter").eulerAngles.x, 0.01f);
 	}
