@@ -629,12 +629,10 @@ public class UserControl : MonoBehaviour {
                             // An angle above 90 means the perpendicular points back toward the
                             // shooter, so it is flipped. At exactly 90, a full hit, it is kept:
                             // the split below then gives the struck ball the whole speed.
-                            if (targetHitangle < 90)
+                            if (targetHitangle <= 90)
                                 afterHitwballdirection = Vector3.Cross(sphereCastingHit.transform.position - beforeHitwballpos, Vector3.up);
                             else if (targetHitangle > 90)
                                 afterHitwballdirection = -Vector3.Cross(sphereCastingHit.transform.position - beforeHitwballpos, Vector3.up);
-                            else
-                                afterHitwballdirection = Vector3.Cross(sphereCastingHit.transform.position - beforeHitwballpos, Vector3.up);
 
                             // This angle is stored in radians for FixedUpdate, which splits the
                             // speed into a sin part for the struck ball and a cos part for the cue
